@@ -1,0 +1,66 @@
+using System.Data;
+using Bralerio.Shared.Report;
+using Bralerio.AppServices.DataAccess.DALFactory.VMGold.MF;
+using Bralerio.Shared.DataAccess;
+using Bralerio.Shared.VMGold.MF;
+namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
+{
+    /// <summary>
+    /// Watch list logic, backed by the DashBoardTip DAL type. The method name is forwarded
+    /// unchanged.
+    /// </summary>
+    public class WatchListBL
+    {
+        DataLib dataLibrary = null;
+
+        public WatchListBL(DataLib datalib)
+        {
+            dataLibrary = datalib;
+        }
+
+        #region Public Methods
+        public DataSet ProcessData(ProcessParameters processParameters, string methodName)
+        {
+            IProcessReportDataEx iprocessReportDataEx = null;
+            DataSet dataSet = new DataSet();
+            try
+            {
+                iprocessReportDataEx = this.CreateDALInstance();
+                dataSet = iprocessReportDataEx.ProcessReportDataEx(processParameters, methodName);
+            }
+            catch
+            {
+                throw;
+            }
+            finally
+            {
+                iprocessReportDataEx = null;
+            }
+            return dataSet;
+        }
+        #endregion
+
+        #region Private Methods
+        private IProcessReportDataEx CreateDALInstance()
+        {
+            MFDashBoardDALFactory miDashBoardDALFactory = null;
+            IProcessReportDataEx iProcessReportDataEx = null;
+
+            try
+            {
+                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iProcessReportDataEx = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.DashBoardTip);
+            }
+            catch
+            {
+                throw;
+            }
+            finally
+            {
+                miDashBoardDALFactory = null;
+            }
+            return iProcessReportDataEx;
+        }
+        #endregion
+    }
+}
