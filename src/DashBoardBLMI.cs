@@ -24,8 +24,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         /// </summary>
         private IProcessReportData iprocessReportData = null;
         /// <summary>
-        /// Filled during GetDashBoardData and set to null in its finally block, so each instance
-        /// can build dashboard data only once.
+        /// Made anew at the start of GetDashBoardData, filled there and set to null in its finally
+        /// block.
         /// </summary>
         private ProcessParameters parameters = new ProcessParameters();
         private int dashID = 0;
@@ -201,6 +201,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             DataSet objDataset = null;
             try
             {
+                parameters = new ProcessParameters();
                 string startDate = "";
                 string endDate = "";
                 string[] date = null;
@@ -299,6 +300,8 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
                         // The top count is fixed at 5 and the return type at "Abs". Only the
                         // period and the category come from the settings.
+                        // The settings are passed here, so FundPerformanceDetailBL loads none.
+                        parameters.Add(new ProcessParameter("IsAddedDefaultParameter", true));
                         parameters.Add(new ProcessParameter("Top X Performing Funds", 5));
                         parameters.Add(new ProcessParameter("Fund Perfomance Default Period",
                             Convert.ToString(processParameters.Item("Fund Perfomance Default Period").Value)));
