@@ -19,16 +19,18 @@ namespace Bralerio.AppServices.DataAccess.VMGold.MF
         private const string ShownPolicy = "(IsLIC = 0 OR @ShowLic) ";
 
         /// <summary>
-        /// Each premium due and each maturity inside StartDate..EndDate, by date
+        /// Each premium due and each maturity inside StartDate..EndDate
         /// </summary>
-        private const string CashFlowDueQuery =
+        private const string CashFlows =
             "SELECT PolicyNo, HolderName, 'Premium' AS FlowType, NextDueDate AS FlowDate, Premium AS Amount FROM Policy " +
             "WHERE NextDueDate BETWEEN @StartDate AND @EndDate AND " + ShownPolicy +
             "UNION ALL SELECT PolicyNo, HolderName, 'Maturity', MaturityDate, MaturityAmount FROM Policy " +
-            "WHERE MaturityDate BETWEEN @StartDate AND @EndDate AND " + ShownPolicy + "ORDER BY FlowDate, PolicyNo";
+            "WHERE MaturityDate BETWEEN @StartDate AND @EndDate AND " + ShownPolicy;
+
+        private const string CashFlowDueQuery = CashFlows + "ORDER BY FlowDate, PolicyNo";
 
         private const string CashFlowQuery =
-            "WITH Flow AS (" + CashFlowDueQuery + ") " +
+            "WITH Flow AS (" + CashFlows + ") " +
             "SELECT 'Premium' AS FlowType, (SELECT TOTAL(Amount) FROM Flow WHERE FlowType = 'Premium') AS Amount " +
             "UNION ALL SELECT 'Maturity', (SELECT TOTAL(Amount) FROM Flow WHERE FlowType = 'Maturity')";
 
