@@ -95,7 +95,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         private ProcessParameters GetParameters(DataSet businessPerformanceParameterData, ProcessParameters processParameters)
         {
             DataTable businessPerformanceParameters = new DataTable();
-            DataSet parameterData = new DataSet();
             string paramName = "";
             string periodDiff = "";
 

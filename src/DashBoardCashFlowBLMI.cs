@@ -29,7 +29,6 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         /// shares one DAL object.
         /// </summary>
         private IProcessReportDataEx iprocessReportDataEx = null;
-        private MIDashBoardDALFactory miDashBoardDALFactory = null;
         /// <summary>
         /// Shared scratch field that each Get method rebuilds and then clears in its finally block.
         /// Two overlapping calls on the same instance would therefore overwrite each other's

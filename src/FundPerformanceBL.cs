@@ -113,25 +113,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         }
         /// <summary>
         /// Adds one parameter per row of "DashBoardParameterTable", named by DashSettDesc and
-        /// holding DashSettValue. Most locals here are never read. If the table is absent,
-        /// dataTable becomes null and the row loop throws.
+        /// holding DashSettValue. If the table is absent, dataTable becomes null and the row
+        /// loop throws.
         /// </summary>
         private ProcessParameters GetParameters(DataSet fundPerformanceParameterData, ProcessParameters processParameters)
         {
 
             DataTable dataTable = new DataTable();
-            DataSet dsparameter = new DataSet();
             string parameterdesc = "";
-            string date = "";
-            int i = 0;
-            char[] delimiter = new char[] { '~' };
-            string[] type = new string[1];
-            DateTime currentdate = DateTime.Today.AddDays(-1);
-            string funDbName = "";
-            string valuationDate = "";
-            string emailfrom = "";
-            string dashUser = "";
-            string dashPassword = "";
 
             try
             {

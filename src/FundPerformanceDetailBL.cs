@@ -110,25 +110,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             return iprocessReportDataEx;
         }
         /// <summary>
-        /// Copies the DashBoardParameterTable rows into the parameters as name/value pairs. The
-        /// unused locals have no effect.
+        /// Copies the DashBoardParameterTable rows into the parameters as name/value pairs.
         /// </summary>
         private ProcessParameters GetParameters(DataSet fundPerformanceParameterData, ProcessParameters processParameters)
         {
 
             DataTable dataTable = new DataTable();
-            DataSet dsparameter = new DataSet();
             string parameterdesc = "";
-            string date = "";
-            int i = 0;
-            char[] delimiter = new char[] { '~' };
-            string[] type = new string[1];
-            DateTime currentdate = DateTime.Today.AddDays(-1);
-            string funDbName = "";
-            string valuationDate = "";
-            string emailfrom = "";
-            string dashUser = "";
-            string dashPassword = "";
 
             try
             {
