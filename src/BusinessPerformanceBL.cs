@@ -186,20 +186,20 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             {
                 // The date is built as text and parsed back, so it relies on the current culture
                 // reading a month abbreviation followed by day and year separated by slashes.
-                tempDate = DateTime.Today.ToString("MMM") + "" + '/' + "" + 1 + "" + '/' + "" + DateTime.Today.Year;
+                tempDate = DateTime.Today.ToString("MMM") + "/1/" + DateTime.Today.Year;
 
                 currentDateStartRange = Convert.ToDateTime(this.tempDate);
                 currentDateEndRange = DateTime.Today;
 
-                tempDate = DateTime.Today.ToString("MMM") + "" + '/' + "" + 1 + "" + '/' + "" + DateTime.Today.AddYears(-1).Year;
+                tempDate = DateTime.Today.ToString("MMM") + "/1/" + DateTime.Today.AddYears(-1).Year;
 
                 // The day count comes from last year's month, so the previous range ends on the
                 // true last day, for example 28 February 2023 against 29 February 2024.
-                this.daysInMonth = DateTime.DaysInMonth(Convert.ToInt32(DateTime.Today.AddYears(-1).Year), Convert.ToInt32(DateTime.Today.Month));
+                this.daysInMonth = DateTime.DaysInMonth(DateTime.Today.AddYears(-1).Year, DateTime.Today.Month);
 
                 previousDateStartRange = Convert.ToDateTime(this.tempDate);
 
-                tempDate = DateTime.Today.ToString("MMM") + "" + '/' + "" + daysInMonth + "" + '/' + "" + DateTime.Today.AddYears(-1).Year;
+                tempDate = DateTime.Today.ToString("MMM") + "/" + daysInMonth + "/" + DateTime.Today.AddYears(-1).Year;
 
                 previousDateEndRange = Convert.ToDateTime(this.tempDate);
             }
@@ -220,7 +220,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             {
                 // The month is compared as an English abbreviation, so a culture with other month
                 // names matches no branch and leaves the ranges unset.
-                currentmonth = DateTime.Today.ToString("MMM").ToString();
+                currentmonth = DateTime.Today.ToString("MMM");
 
                 if (currentmonth == "Jan" || currentmonth == "Feb" || currentmonth == "Mar")
                 {
@@ -300,7 +300,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         {
             try
             {
-                currentmonth = DateTime.Today.ToString("MMM").ToString();
+                currentmonth = DateTime.Today.ToString("MMM");
 
                 if (currentmonth == "Jan" || currentmonth == "Feb" || currentmonth == "Mar")
                 {
@@ -350,7 +350,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         {
             try
             {
-                currentmonth = DateTime.Today.ToString("MMM").ToString();
+                currentmonth = DateTime.Today.ToString("MMM");
 
                 // This outer test covers the October to March half year; the inner test picks the
                 // year its October falls in.

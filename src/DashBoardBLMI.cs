@@ -238,7 +238,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 // views.
                 if (dashID != 7)
                 {
-                    parameters.Add(new ProcessParameter("ShowLicData", (object)objLicMI));
+                    parameters.Add(new ProcessParameter("ShowLicData", objLicMI));
                     parameters.Add(new ProcessParameter("TempAgencyTable", tempAgencyTable));
                     parameters.Add(new ProcessParameter("TempCustomerGroupTable", tempCustomerGroupTable));
                     parameters.Add(new ProcessParameter("TempPolicyHolderTable", tempPolicyHolderTable));
@@ -308,7 +308,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                         parameters.Add(new ProcessParameter("Fund Performance Default FundReturn", "Abs"));
                         parameters.Add(new ProcessParameter("Fund Category",
                             Convert.ToString(processParameters.Item("Fund Category").Value)));
-                        objFundPerformanceDetailBL = new Bralerio.AppServices.BusinessLogic.VMGold.MF.FundPerformanceDetailBL(dataLibrary);
+                        objFundPerformanceDetailBL = new FundPerformanceDetailBL(dataLibrary);
                         objDataset = objFundPerformanceDetailBL.ProcessData(parameters, "GetFundPerformanceDetailData");
                         objFundPerformanceDetailBL = null;
                         break;

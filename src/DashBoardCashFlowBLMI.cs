@@ -118,7 +118,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 showLICData = vmpro.IsVMProInstalled(installedApps);
 
                 // Both settings must have the form "unit~count", for example "D~7" or "M~1".
-                string[] listDates = CalcDates(Convert.ToString(processParameters.Item("Previous X Days").Value), Convert.ToString(processParameters.Item("Next X Days").Value)); ;
+                string[] listDates = CalcDates(Convert.ToString(processParameters.Item("Previous X Days").Value), Convert.ToString(processParameters.Item("Next X Days").Value));
                 string startDate = listDates[0];
                 string endDate = listDates[1];
 
@@ -183,7 +183,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
                 VMProProtectMI vmpro = new VMProProtectMI();
                 showLICData = vmpro.IsVMProInstalled(installedApps);
 
-                listDates = CalcDates(Convert.ToString(processParameters.Item("Previous X Days").Value), Convert.ToString(processParameters.Item("Next X Days").Value)); ;
+                listDates = CalcDates(Convert.ToString(processParameters.Item("Previous X Days").Value), Convert.ToString(processParameters.Item("Next X Days").Value));
                 startDate = listDates[0];
                 endDate = listDates[1];
 
