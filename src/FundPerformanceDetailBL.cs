@@ -90,14 +90,14 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         ///</returns>
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashboardDALFactory = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
             IProcessReportDataEx iprocessReportDataEx = null;
 
             try
             {
-                miDashboardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
                 iprocessReportDataEx =
-                    miDashboardDALFactory.GetDashBoardDALEx(MFDashBoardType.FundPerformanceDetail);
+                    mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.FundPerformanceDetail);
             }
             catch
             {
@@ -105,7 +105,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashboardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
             return iprocessReportDataEx;
         }

@@ -44,12 +44,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         #region Private Methods
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashBoardDALFactory = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
             IProcessReportDataEx iprocessReportDataEx = null;
             try
             {
-                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
-                iprocessReportDataEx = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.Competition);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iprocessReportDataEx = mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.Competition);
 
             }
             catch
@@ -58,7 +58,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashBoardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
             return iprocessReportDataEx;
         }

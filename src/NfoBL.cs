@@ -100,12 +100,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
 
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashBoardDALFactory = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
             IProcessReportDataEx iprocessReportDataEx = null;
             try
             {
-                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
-                iprocessReportDataEx = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.FundNews);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iprocessReportDataEx = mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.FundNews);
 
             }
             catch
@@ -114,7 +114,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashBoardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
             return iprocessReportDataEx;
         }

@@ -43,13 +43,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         #region Private Methods
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashBoardDALFactory = null;
-            IProcessReportDataEx iProcessReportData = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
+            IProcessReportDataEx iProcessReportDataEx = null;
 
             try
             {
-                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
-                iProcessReportData = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.TopFund);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iProcessReportDataEx = mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.TopFund);
             }
             catch
             {
@@ -57,9 +57,9 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashBoardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
-            return iProcessReportData;
+            return iProcessReportDataEx;
         }
         #endregion
     }

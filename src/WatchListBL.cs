@@ -43,13 +43,13 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         #region Private Methods
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashBoardDALFactory = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
             IProcessReportDataEx iProcessReportDataEx = null;
 
             try
             {
-                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
-                iProcessReportDataEx = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.DashBoardTip);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iProcessReportDataEx = mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.DashBoardTip);
             }
             catch
             {
@@ -57,7 +57,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashBoardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
             return iProcessReportDataEx;
         }

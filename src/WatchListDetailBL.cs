@@ -43,12 +43,12 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
         #region Private Methods
         private IProcessReportDataEx CreateDALInstance()
         {
-            MFDashBoardDALFactory miDashBoardDALFactory = null;
+            MFDashBoardDALFactory mfDashBoardDALFactory = null;
             IProcessReportDataEx iprocessReportDataEx = null;
             try
             {
-                miDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
-                iprocessReportDataEx = miDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.DashBoardTipDetail);
+                mfDashBoardDALFactory = new MFDashBoardDALFactory(this.dataLibrary);
+                iprocessReportDataEx = mfDashBoardDALFactory.GetDashBoardDALEx(MFDashBoardType.DashBoardTipDetail);
 
             }
             catch
@@ -57,7 +57,7 @@ namespace Bralerio.AppServices.BusinessLogic.VMGold.MF
             }
             finally
             {
-                miDashBoardDALFactory = null;
+                mfDashBoardDALFactory = null;
             }
             return iprocessReportDataEx;
         }
